@@ -1,0 +1,28 @@
+namespace AnimationOrTween
+{
+    /// <summary>
+    /// The sign gives the play direction. Zero toggles.
+    /// </summary>
+    public enum Direction
+    {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1
+    }
+
+    /// <summary>
+    /// The sign matches the Direction after which to disable.
+    /// </summary>
+    public enum DisableCondition
+    {
+        DisableAfterReverse = -1,
+        DoNotDisable = 0,
+        DisableAfterForward = 1
+    }
+
+    public enum EnableCondition
+    {
+        DoNothing = 0,
+        EnableThenPlay = 1
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour of its own.
+/// </summary>
+public class MenuManager : MonoBehaviour {
+    
+}

@@ -1,0 +1,5 @@
+public class ParkingSpot : AlrorioList<ParkingSpot>
+{
+    public VehicleType ParkingSpotType;
+    public bool Taken;
+}
