@@ -82,8 +82,8 @@ public class Player : AlrorioSingleton<Player>
 			{
 				InFlyCam = false;
 			}
-			// The budget only drains in Arcade mode; other modes may fly indefinitely.
-			if (AlrorioSingleton<GameManager>.I.GameMode == GameMode.Arcade)
+			// The budget only drains in Time Trial; other modes may fly indefinitely.
+			if (AlrorioSingleton<GameManager>.I.GameMode == GameModes.TimeTrial)
 				FlyCamTime -= Time.deltaTime;
 			if (FlyCamTime <= 0)
 			{
