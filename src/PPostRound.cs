@@ -150,15 +150,15 @@ public class PPostRound : GuiALRORIO<PPostRound>
     }
 
     /// <summary>
-    /// Each frame moves 2% of the remainder, so the count-up slows as it nears the total. It only
-    /// ends once the remainder reaches zero in floats, which takes many frames; the exact score is
-    /// then written. A score of zero or less skips the loop.
+    /// Each frame moves 2% of the remainder, so the count-up slows as it nears the total. It ends
+    /// once the remainder is under half a cent, too small to change the two-decimal text; the exact
+    /// score is then written. A score under half a cent skips the loop.
     /// </summary>
     private IEnumerator CR_ShowFinalScore()
     {
         float amount = AlrorioSingleton<ScoreManager>.I.Cnt;
         float current = 0;
-        while (amount > 0)
+        while (amount >= 0.005f)
         {
             yield return new WaitForEndOfFrame();
             float add = amount * 0.02f;

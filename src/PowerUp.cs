@@ -149,7 +149,7 @@ public class PowerUpCollider : AlrorioSingleton<PowerUpCollider>
     /// </summary>
     void SetRandomPowerupType()
     {
-        switch (UnityEngine.Random.Range(0, 5))
+        switch (UnityEngine.Random.Range(0, 6))
         {
             case 0:
                 SetPowerUpToType<PuBomb>();

@@ -35,7 +35,7 @@ public class PowerUpManager : AlrorioSingleton<PowerUpManager>
 			// Turning RunPowerUps off stops every running timer.
 			if (!_runPowerUps)
 			{
-				foreach (var pu in RunningPowerUps)
+				foreach (var pu in RunningPowerUps.ToArray())
 				{
 					pu.ForceStopOnRoundEnd();
 				}

@@ -118,7 +118,7 @@ public class VehicleSorter : AlrorioSingleton<VehicleSorter>
 
     public void VehiclesCutHalf()
     {
-        var numSpaces = Mathf.RoundToInt(AllVehicles.Values.Count * 0.5f);
+        var numSpaces = Mathf.RoundToInt(AllVehicles.Values.Sum(v => v.Length) * 0.5f);
         var vehiclesCut = 0;
         foreach (var vehicle in AllVehicles.Values.SelectMany(tArray => tArray).Where(t => t.VehicleT.gameObject.activeSelf))
         {
@@ -129,7 +129,7 @@ public class VehicleSorter : AlrorioSingleton<VehicleSorter>
     }
     void RestoreVehicles()
     {
-        var numSpaces = Mathf.RoundToInt(AllVehicles.Count * 0.5f);
+        var numSpaces = Mathf.RoundToInt(AllVehicles.Values.Sum(v => v.Length) * 0.5f);
         var vehiclesCut = 0;
         // If this stops early, _restoreVehicles stays true, so the next SortVehicles call restores
         // more.
