@@ -117,13 +117,14 @@ namespace UnityEngine
                 body.transform.position = body.transform.position + body.velocity * Time.deltaTime;
 
             List<Collider> colliders = Colliders();
+            Bounds[] boxes = colliders.Select(c => c.bounds).ToArray();
             var touching = new HashSet<Tuple<Collider, Collider>>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    var pair = Tuple.Create(colliders[i], colliders[j]);
-                    if (!Overlap(pair.Item1.bounds, pair.Item2.bounds))
+                    if (!Overlap(boxes[i], boxes[j]))
                         continue;
+                    var pair = Tuple.Create(colliders[i], colliders[j]);
                     touching.Add(pair);
                     if (!_touching.Contains(pair))
                         Contact(pair.Item1, pair.Item2);
