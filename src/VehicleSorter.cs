@@ -186,6 +186,7 @@ public class VehicleSorter : AlrorioSingleton<VehicleSorter>
 
         // Picks among spots of the player's current vehicle type that are not taken.
         _parkingCheckerSpace.SpotSittingOn = _allParkingSpaces[AlrorioSingleton<Player>.I.CurrentPlayerVehicleEnum].Where(ps => !ps.Taken).Rand();
+        _parkingCheckerSpace.SpotSittingOn.Taken = true;
         // Lifted 0.3 units above the spot.
         AlrorioSingleton<ParkingChecker>.I.ThisT.position = _parkingCheckerSpace.SpotSittingOn.ThisT.position + new Vector3(0, 0.3f, 0);
         AlrorioSingleton<ParkingChecker>.I.ThisT.rotation = _parkingCheckerSpace.SpotSittingOn.ThisT.rotation;
