@@ -15,8 +15,7 @@ public class InstantiateAssetBundle {
 
     public InstantiateAssetBundle(string assetName, Action<GameObject> functionOnGet, Action onFail, bool getLocally = true) {
         _functionOnGet = functionOnGet;
-        // onFail runs if the coroutine fails, including the exception thrown when the backup fetch
-        // fails.
+        // onFail runs if the coroutine fails, that is when the backup fetch fails too.
         BCManager.Begin(ref _get, CR_Get(assetName, getLocally), null, null, onFail, "??");
     }
 
@@ -58,8 +57,9 @@ public class InstantiateAssetBundle {
                 yield return _get.Bcmb.StartCoroutine(onFail);
                 yield break;
             }
-            // With no fallback left, the error is raised as an exception.
-            throw new Exception(_www.error);
+            // With no fallback left, stopping the coroutine runs onFail.
+            _get.Stop();
+            yield break;
         }
 
         yield return new WaitForSeconds(0.5f);
