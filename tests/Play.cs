@@ -179,6 +179,19 @@ public static class Play
     }
 
     /// <summary>
+    /// Drives the player's vehicle at 10 m/s into the obstacle from its -z side, then stops it.
+    /// </summary>
+    public static void Crash(Transform obstacle)
+    {
+        int crashes = ScoreManager.I.CrashTimes;
+        Vehicle.ThisT.position = obstacle.position + new Vector3(0, 0, -obstacle.GetComponent<Collider>().size.z / 2 - 3);
+        Vehicle.ThisT.LookAt(obstacle.position);
+        Vehicle.ThisR.velocity = Vehicle.ThisT.forward * 10;
+        Until(() => ScoreManager.I.CrashTimes > crashes);
+        Vehicle.ThisR.velocity = Vector3.zero;
+    }
+
+    /// <summary>
     /// Puts the player's vehicle at the target, moved and turned, with a speed along its heading.
     /// </summary>
     public static void PlaceAtTarget(Vector3 offset, float turn, float speed)

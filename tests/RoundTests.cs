@@ -8,19 +8,6 @@ using Xunit;
 /// </summary>
 public class RoundTests
 {
-    /// <summary>
-    /// Drives the player's vehicle at 10 m/s into the obstacle from its -z side, then stops it.
-    /// </summary>
-    public static void Crash(Transform obstacle)
-    {
-        int crashes = ScoreManager.I.CrashTimes;
-        Play.Vehicle.ThisT.position = obstacle.position + new Vector3(0, 0, -obstacle.GetComponent<Collider>().size.z / 2 - 3);
-        Play.Vehicle.ThisT.LookAt(obstacle.position);
-        Play.Vehicle.ThisR.velocity = Play.Vehicle.ThisT.forward * 10;
-        Play.Until(() => ScoreManager.I.CrashTimes > crashes);
-        Play.Vehicle.ThisR.velocity = Vector3.zero;
-    }
-
     static float Speed()
     {
         Vector3 v = Play.Vehicle.ThisR.velocity, f = Play.Vehicle.ThisT.forward;
@@ -131,7 +118,7 @@ public class RoundTests
     {
         Play.ToRound();
         Play.Seconds(4);
-        Crash(GameObject.Find("Tree").transform);
+        Play.Crash(GameObject.Find("Tree").transform);
         Assert.Equal(1, ScoreManager.I.CrashTimes);
         Assert.InRange(ScoreManager.I.Damages, 700, 720);
         Assert.Equal("$" + ScoreManager.I.Damages.ToString("0.00"), Play.Label(PHud.I, "Damages"));
@@ -142,20 +129,20 @@ public class RoundTests
     public void CrashesCostByLayerNothingWhileInvulnerableAndPayDuringCashForCrash()
     {
         Play.ToRound();
-        Crash(GameObject.Find("Car0").transform);
+        Play.Crash(GameObject.Find("Car0").transform);
         Assert.InRange(ScoreManager.I.Damages, 1150, 1200);
-        Crash(GameObject.Find("Tree").transform);
+        Play.Crash(GameObject.Find("Tree").transform);
         Assert.InRange(ScoreManager.I.Damages, 1850, 1920);
 
         new PuInvulnerable().OnHit();
         Play.Frames(1);
-        Crash(GameObject.Find("Tree").transform);
+        Play.Crash(GameObject.Find("Tree").transform);
         Assert.Equal(0, ScoreManager.I.Damages);
         Assert.Equal(3, ScoreManager.I.CrashTimes);
 
         new PuCashForCrash().OnHit();
         Play.Frames(1);
-        Crash(GameObject.Find("Tree").transform);
+        Play.Crash(GameObject.Find("Tree").transform);
         Assert.InRange(ScoreManager.I.Cnt, 700, 720);
         Assert.Equal(0, ScoreManager.I.Damages);
         Play.Pause();
@@ -166,13 +153,13 @@ public class RoundTests
     public void DamagesTotalCountsOnlyIncreases()
     {
         Play.ToRound();
-        Crash(GameObject.Find("Tree").transform);
+        Play.Crash(GameObject.Find("Tree").transform);
         float first = ScoreManager.I.Damages;
         Play.PlaceAtTarget(Vector3.zero, 0, 0);
         Play.Frames(1);
         Assert.Equal(0, ScoreManager.I.Damages);
         Assert.Equal(first, ScoreManager.I.DamagesTotal);
-        Crash(GameObject.Find("Tree").transform);
+        Play.Crash(GameObject.Find("Tree").transform);
         Assert.Equal(first + ScoreManager.I.Damages, ScoreManager.I.DamagesTotal);
     }
 

@@ -165,7 +165,7 @@ public class ScreenTests
     public void TheRoundEndCountsUpToTheExactScoreAndPostsIt()
     {
         Play.ToRound();
-        RoundTests.Crash(GameObject.Find("Tree").transform);
+        Play.Crash(GameObject.Find("Tree").transform);
         Play.PlaceAtTarget(Vector3.zero, 0, 0);
         Play.Frames(1);
         Play.Pause();
