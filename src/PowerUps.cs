@@ -83,7 +83,7 @@ public class PuInvulnerable : PowerUp
 {
     public static bool Invulnerable { get; private set; }
 
-    public PuInvulnerable() : base(Color.blue, 3) { Invulnerable = false; }
+    public PuInvulnerable() : base(Color.blue, 3) { }
 
     protected override IEnumerator CR_Run()
     {
@@ -103,7 +103,7 @@ public class PuMoreFlyCamTime : PowerUp
 {
     public static bool InfiniteFlyTime { get; private set; }
 
-    public PuMoreFlyCamTime() : base(Color.cyan, 4) { InfiniteFlyTime = false; }
+    public PuMoreFlyCamTime() : base(Color.cyan, 4) { }
 
     protected override IEnumerator CR_Run()
     {
@@ -127,7 +127,6 @@ public class PuCashForCrash : PowerUp
 	public PuCashForCrash() : base(Color.green, 5) 
     {
 	    Debug.Log("HERE");
-		CashForCrash = false;
     }
 
 	protected override IEnumerator CR_Run()

@@ -46,10 +46,10 @@ public static class Play
         if (!keepSettings)
             File.Delete(PlayerPrefs.FilePath);
         Scene.Build(highscoreUrl ?? Server.Url);
-        // Their flags are static: a new one clears what a test before may have left on.
-        new PuInvulnerable();
-        new PuCashForCrash();
-        new PuMoreFlyCamTime();
+        // Their flags are static, and a cleared scene ends no power-up: what a test before left on
+        // is cleared here.
+        foreach (var flag in new[] { typeof(PuInvulnerable).GetProperty("Invulnerable"), typeof(PuCashForCrash).GetProperty("CashForCrash"), typeof(PuMoreFlyCamTime).GetProperty("InfiniteFlyTime") })
+            flag.SetValue(null, false);
     }
 
     /// <summary>

@@ -228,13 +228,28 @@ public class RoundTests
         Assert.Contains("Hit PowerUp: ", Play.Log.ToString());
         Assert.True(Play.HintFrom("_hintsPowerup"));
 
-        var drawn = new System.Collections.Generic.HashSet<Type>();
-        for (int i = 0; i < 60; i++)
+        // A draw of the same type again leaves the effect that has just started on.
+        var flags = new System.Collections.Generic.Dictionary<Type, Func<bool>>
         {
-            drawn.Add(PowerUpCollider.I.ThisPowerUp.GetType());
+            [typeof(PuInvulnerable)] = () => PuInvulnerable.Invulnerable,
+            [typeof(PuCashForCrash)] = () => PuCashForCrash.CashForCrash,
+            [typeof(PuMoreFlyCamTime)] = () => PuMoreFlyCamTime.InfiniteFlyTime,
+        };
+        var drawn = new System.Collections.Generic.HashSet<Type>();
+        var kept = new System.Collections.Generic.HashSet<Type>();
+        for (int i = 0; i < 3000 && kept.Count < 3; i++)
+        {
+            Type collected = PowerUpCollider.I.ThisPowerUp.GetType();
+            drawn.Add(collected);
             PowerUpCollider.I.CollectPowerup();
+            if (flags.ContainsKey(collected) && PowerUpCollider.I.ThisPowerUp.GetType() == collected)
+            {
+                Assert.True(flags[collected]());
+                kept.Add(collected);
+            }
         }
         Assert.Equal(6, drawn.Count);
+        Assert.Equal(3, kept.Count);
         Play.Pause();
         Play.Click("Quit");
     }
