@@ -40,7 +40,7 @@ public static class Searcher
 			else
 				possibleColliders.RemoveAt(i);
 		}
-		return possibleColliders.WhereCast<Collider, T>().ToArray();
+		return possibleColliders.Select(c => c.GetComponent<T>()).ToArray();
 	}
 
 	private static bool HasComponent<T, U>(Collider c) where T : Component where U : Component

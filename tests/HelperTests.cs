@@ -138,4 +138,13 @@ public class HelperTests
         Assert.Equal(124, ParkingSpot.ActiveUnits.Count(s => s != null));
         Assert.Contains(spot, ParkingSpot.Units);
     }
+
+    [Fact]
+    public void AnExplosionFindsTheVehiclesWithinItsRadius()
+    {
+        Play.ToMenu();
+        Vector3 blast = Play.Vehicle.ThisT.position + new Vector3(0, 0, 3);
+        Assert.Equal(new[] { Play.Vehicle }, Searcher.FindExplosionVictims<PlayerVehicle>(blast, 5, 0));
+        Assert.Empty(Searcher.FindExplosionVictims<PlayerVehicle>(blast + new Vector3(0, 0, 10), 5, 0));
+    }
 }
