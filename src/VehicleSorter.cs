@@ -179,14 +179,18 @@ public class VehicleSorter : AlrorioSingleton<VehicleSorter>
     }
     public void UpdateParkingCheckerSpace()
     {
+        ParkingSpot oldSpot = null;
         if (_parkingCheckerSpace == null)
             _parkingCheckerSpace = new ObjectSpacePair(AlrorioSingleton<ParkingChecker>.I.ThisT, null);
         else
-            _parkingCheckerSpace.SpotSittingOn.Taken = false;
+            oldSpot = _parkingCheckerSpace.SpotSittingOn;
 
-        // Picks among spots of the player's current vehicle type that are not taken.
+        // Picks among spots of the player's current vehicle type that are not taken. The old spot,
+        // where the car may have just parked, is freed only after the pick.
         _parkingCheckerSpace.SpotSittingOn = _allParkingSpaces[AlrorioSingleton<Player>.I.CurrentPlayerVehicleEnum].Where(ps => !ps.Taken).Rand();
         _parkingCheckerSpace.SpotSittingOn.Taken = true;
+        if (oldSpot != null)
+            oldSpot.Taken = false;
         // Lifted 0.3 units above the spot.
         AlrorioSingleton<ParkingChecker>.I.ThisT.position = _parkingCheckerSpace.SpotSittingOn.ThisT.position + new Vector3(0, 0.3f, 0);
         AlrorioSingleton<ParkingChecker>.I.ThisT.rotation = _parkingCheckerSpace.SpotSittingOn.ThisT.rotation;

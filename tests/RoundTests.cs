@@ -97,6 +97,15 @@ public class RoundTests
         Assert.True(Play.HintFrom("_hintsParked"));
         Assert.Equal(Color.white, PBlack.I.BlackSprite.color);
         Assert.True(PBlack.PT.IsVisible);
+
+        // The new target is never the spot the car has just parked on, so one placement is one park.
+        for (int parks = 2; parks <= 1000; parks++)
+        {
+            Play.PlaceAtTarget(Vector3.zero, 0, 0);
+            Play.Frames(2);
+            Assert.True(Vector3.Distance(target.position, Play.Vehicle.ThisT.position) > 1);
+            Assert.Equal(parks, ScoreManager.I.ParkTimes);
+        }
     }
 
     [Fact]
