@@ -13,7 +13,10 @@ public class BCManager : MonoBehaviour
     void Awake()
     {
         if (I != null)
+        {
             Destroy(gameObject);
+            return;
+        }
 
         I = this;
 

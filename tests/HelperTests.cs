@@ -53,7 +53,16 @@ public class HelperTests
     public void CoroutineHandlesPauseResumeStopAndSayHowTheyEnded()
     {
         Play.ToMenu();
+        new GameObject("SecondBCManager").AddComponent<BCManager>();
+        Play.Frames(1);
         int ticks = 0;
+        var many = new BC[10];
+        for (int i = 0; i < many.Length; i++)
+            BCManager.Begin(ref many[i], Ticks(() => ticks++), BCManager.I);
+        Play.Frames(1);
+        Assert.Equal(20, ticks);
+        foreach (var each in many)
+            each.Stop();
         BC bc = null;
         BCManager.Begin(ref bc, Ticks(() => ticks++), BCManager.I);
         Play.Frames(3);

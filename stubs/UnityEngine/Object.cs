@@ -114,6 +114,8 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
+            if (Destroyed)
+                throw new InvalidOperationException("The GameObject " + name + " has been destroyed but is still being accessed.");
             var component = new T();
             component.gameObject = this;
             Components.Add(component);
