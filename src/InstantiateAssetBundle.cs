@@ -5,7 +5,7 @@ using UnityEngine;
 public class InstantiateAssetBundle {
     private const int VERSION_NUMBER = 23;
     private const string UNITY_EXTENSION = ".unity3d";
-    private const string BACKUP_URL = "www.backuphost.example/games/";
+    private const string BACKUP_URL = "http://www.backuphost.example/games/";
     private const string PRODUCT_NAME = "IMLDrunkParking";
 
     private readonly Action<GameObject> _functionOnGet;
@@ -19,7 +19,7 @@ public class InstantiateAssetBundle {
         BCManager.Begin(ref _get, CR_Get(assetName, getLocally), null, null, onFail, "??");
     }
 
-    public float Progress { get { return _www == null || _www.isDone ? 100 : _www.progress; } }
+    public float Progress { get { return _www == null || _www.isDone ? 1 : _www.progress; } }
 
     private IEnumerator CR_Get(string assetName, bool getLocally) {
 
@@ -33,11 +33,12 @@ public class InstantiateAssetBundle {
         url = Application.dataPath;
         url += "/" + assetName;
 
-        // Tries the copy next to the player first and falls back to the backup host.
+        // Tries the copy next to the player first, unless getLocally is false, and falls back to the
+        // backup host.
         yield return
-            _get.Bcmb.StartCoroutine(
+            _get.Bcmb.StartCoroutine(getLocally ?
                 CR_WWW(url: url,
-                    onFail: CR_GetBackUp(assetName)));
+                    onFail: CR_GetBackUp(assetName)) : CR_GetBackUp(assetName));
     }
 
     private IEnumerator CR_GetBackUp(string assetName) {

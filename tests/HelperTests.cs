@@ -109,13 +109,14 @@ public class HelperTests
         File.WriteAllText(Path.Combine(Play.Folder, "IMLDrunkParkingTruck.unity3d"), "");
         GameObject asset = null;
         bool failed = false;
-        new InstantiateAssetBundle("Truck", go => asset = go, () => failed = true);
+        var bundle = new InstantiateAssetBundle("Truck", go => asset = go, () => failed = true);
         Play.Until(() => asset != null);
         Assert.Equal("IMLDrunkParkingTruck", asset.name);
+        Assert.Equal(1, bundle.Progress);
 
         new InstantiateAssetBundle("Missing", go => asset = go, () => failed = true);
         Play.Until(() => failed);
-        Assert.Contains("Fetching Asset Bundle: www.backuphost.example/games/IMLDrunkParkingMissing.unity3d", Play.Log.ToString());
+        Assert.Contains("Fetching Asset Bundle: http://www.backuphost.example/games/IMLDrunkParkingMissing.unity3d", Play.Log.ToString());
         Assert.Equal("IMLDrunkParkingTruck", asset.name);
     }
 
