@@ -123,7 +123,7 @@ public class VehicleSorter : AlrorioSingleton<VehicleSorter>
         foreach (var vehicle in AllVehicles.Values.SelectMany(tArray => tArray).Where(t => t.VehicleT.gameObject.activeSelf))
         {
             vehicle.VehicleT.gameObject.SetActive(false);
-            if (++vehiclesCut > numSpaces)
+            if (++vehiclesCut >= numSpaces)
                 break;
         }
     }

@@ -269,7 +269,7 @@ public class RoundTests
         Play.ToRound();
         new PuHalfCars().OnHit();
         Play.Frames(1);
-        Assert.Equal(6, ActiveTraffic());
+        Assert.Equal(7, ActiveTraffic());
         Play.Pause();
         Play.Click("Restart");
         Assert.Equal(13, ActiveTraffic());
