@@ -205,8 +205,8 @@ public static class Scene
         Obstacle(assets, "Wall", new Vector3(90, 0, 22), new Vector3(1, 2, 70));
         Obstacle(assets, "Wall", new Vector3(306, 0, 22), new Vector3(1, 2, 70));
 
-        PlayerVehicle(assets, "PlayerCar", new Vector3(-10, 0, -30), new Vector3(2, 1.5f, 4));
-        PlayerVehicle(assets, "PlayerBus", new Vector3(10, 0, -30), new Vector3(3, 3, 10));
+        PlayerVehicle(assets, VehicleType.Car, new Vector3(-10, 0, -30), new Vector3(2, 1.5f, 4));
+        PlayerVehicle(assets, VehicleType.Bus, new Vector3(10, 0, -30), new Vector3(3, 3, 10));
         Activate();
     }
 
@@ -227,9 +227,10 @@ public static class Scene
         Box(obstacle, size.x, size.y, size.z);
     }
 
-    private static void PlayerVehicle(GameObject parent, string name, Vector3 position, Vector3 size)
+    private static void PlayerVehicle(GameObject parent, VehicleType type, Vector3 position, Vector3 size)
     {
-        GameObject vehicle = Make(name, parent);
+        GameObject vehicle = Make("Player" + type, parent);
+        vehicle.tag = type.ToString();
         vehicle.layer = 10;
         vehicle.transform.position = position;
         vehicle.AddComponent<Rigidbody>().isKinematic = true;

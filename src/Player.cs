@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -20,20 +22,20 @@ public class Player : AlrorioSingleton<Player>
 
 	/// <summary>
 	/// Stays disabled until GameLoop or similar turns it on. Vehicles are only collected once all
-	/// assets have loaded.
+	/// assets have loaded, and put in VehicleType order by their tags.
 	/// </summary>
 	void Start()
 	{
 		enabled = false;
 		AlrorioSingleton<GameManager>.I.AllAssetsLoaded += () =>
 		{
-			Vehicles = FindObjectsOfType<PlayerVehicle>();
+			Vehicles = FindObjectsOfType<PlayerVehicle>().OrderBy(v => Enum.Parse(typeof(VehicleType), v.tag)).ToArray();
 			SetVehicle(VehicleType.Car);
 		};
 	}
 
 	/// <summary>
-	/// Vehicles is indexed by the VehicleType value, so the array order must match the enum.
+	/// Vehicles is indexed by the VehicleType value.
 	/// </summary>
 	public bool SetVehicle(VehicleType type)
 	{
