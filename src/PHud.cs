@@ -52,7 +52,7 @@ public class PHud : GuiALRORIO<PHud>
     /// </summary>
     public void UpdateFlyCamSlider()
     {
-        _flyCamTimeSlider.value = AlrorioSingleton<Player>.I.FlyCamTime / 5f;
+        _flyCamTimeSlider.value = AlrorioSingleton<Player>.I.FlyCamTime / Player.MAX_FLY_CAM_TIME;
     }
 
     private void Update()

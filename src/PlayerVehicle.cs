@@ -89,15 +89,15 @@ public class PlayerVehicle : Alrorio
 
 	void OnCollisionEnter(Collision c)
 	{
-		// Example: relative speed 10 counts as 20 on layer 11 and 12 on layer 12.
+		// Example: relative speed 10 counts as 20 against a vehicle and 12 against a map obstacle.
 		int cLayer = 1 << c.collider.gameObject.layer;
 
-		if ((cLayer & (1 << 11)) > 0)
+		if ((cLayer & GameManager.LM_VEHICLES) > 0)
 		{
 			AlrorioSingleton<ScoreManager>.I.CrashTimes++;
 			AlrorioSingleton<GameManager>.I.OnCollide(c.relativeVelocity.magnitude * 2);
 		}
-		else if ((cLayer & (1 << 12)) > 0)
+		else if ((cLayer & GameManager.LM_MAP_OBSTACLE) > 0)
 		{
 			AlrorioSingleton<ScoreManager>.I.CrashTimes++;
 			AlrorioSingleton<GameManager>.I.OnCollide(c.relativeVelocity.magnitude * 1.2f);
