@@ -56,10 +56,10 @@ public class UIButtonSound : MonoBehaviour
 			Send(_onClick);
     }
 
-    void Send(AudioClip aSauce)
+    void Send(AudioClip clip)
     {
         // Assigning a new clip replaces the one that is playing.
-        _audioSource.clip = aSauce;
+        _audioSource.clip = clip;
         _audioSource.Play();
     }
 }
