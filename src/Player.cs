@@ -55,8 +55,8 @@ public class Player : AlrorioSingleton<Player>
 	public void Reset()
 	{
 		InFlyCam = false;
-		foreach (var a in Vehicles)
-			a.Reset();
+		foreach (var vehicle in Vehicles)
+			vehicle.Reset();
 		FlyCamTime = MAX_FLY_CAM_TIME;
 	}
 
